@@ -1,0 +1,8 @@
+namespace ECommerce.Models
+{
+    public class Responses
+    {
+        public bool success { get; set; }
+        public string message { get; set; }
+    }
+}
