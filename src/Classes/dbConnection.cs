@@ -28,6 +28,7 @@ namespace ECommerce.Classes
         {
             try
             {
+                close_db_Connection();
                 Sqldb = Global.connectionstring;
                 Conn = new MySqlConnection(Sqldb);
                 Conn.Open();

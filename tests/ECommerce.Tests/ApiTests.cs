@@ -109,5 +109,15 @@ namespace ECommerce.Tests
             var app = factory.WithWebHostBuilder(b => b.UseSetting("MySettings:connectionstring", "server=127.0.0.1;port=1;database=ecommerce;user=root"));
             Assert.False(Get("/api/get-product?uid=11", app).GetProperty("success").GetBoolean());
         }
+
+        [Fact]
+        public void MoreRequestsInARowThanThePoolHoldsStillAnswer()
+        {
+            Assert.True(Succeeds(SubCategory(81, "Fruit", "i")));
+            for (int i = 0; i < 120; i++)
+            {
+                Assert.Single(Records("/api/get-subcategory?id=81").EnumerateArray());
+            }
+        }
     }
 }
