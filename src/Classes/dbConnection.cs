@@ -6,11 +6,11 @@ namespace ECommerce.Classes
     public class dbConnection
     {
         private static string application_path;
-        private static MySqlConnection conn;
+        private static AsyncLocal<MySqlConnection> conn = new AsyncLocal<MySqlConnection>();
         public static MySqlConnection Conn
         {
-            get { return conn; }
-            set { conn = value; }
+            get { return conn.Value; }
+            set { conn.Value = value; }
         }
         private static string sqldb;
         public static string Sqldb
@@ -28,7 +28,6 @@ namespace ECommerce.Classes
         {
             try
             {
-                close_db_Connection();
                 Sqldb = Global.connectionstring;
                 Conn = new MySqlConnection(Sqldb);
                 Conn.Open();

@@ -20,6 +20,7 @@ namespace ECommerce.Controllers
         {
             Global.connectionstring = iconfig.GetSection("MySettings").GetSection("connectionstring").Value;
             bool res = dbConnection.Open_db_Connection();
+            httpContext.HttpContext.Response.RegisterForDispose(dbConnection.Conn);
             Configuration = iconfig;
         }
 
@@ -36,7 +37,7 @@ namespace ECommerce.Controllers
                     command.Connection = ECommerce.Classes.dbConnection.Conn;
                     command.CommandText = "select * from product where id = @d1";
                     command.Parameters.AddWithValue("@d1", uid);
-                    MySqlDataReader reader = command.ExecuteReader();
+                    using MySqlDataReader reader = command.ExecuteReader();
 
                     while (reader.Read())
                     {

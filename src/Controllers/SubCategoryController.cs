@@ -23,6 +23,7 @@ namespace ECommerce.Controllers
         {
             Global.connectionstring = iconfig.GetSection("MySettings").GetSection("connectionstring").Value;
             bool res = dbConnection.Open_db_Connection();
+            httpContext.HttpContext.Response.RegisterForDispose(dbConnection.Conn);
             Configuration = iconfig;
         }
         [HttpGet]
@@ -38,7 +39,7 @@ namespace ECommerce.Controllers
                     Command.Connection = ECommerce.Classes.dbConnection.Conn;
                     Command.CommandText = "select * from subcategory where id = @d1";
                     Command.Parameters.AddWithValue("@d1", id);
-                    MySqlDataReader reader = Command.ExecuteReader();
+                    using MySqlDataReader reader = Command.ExecuteReader();
 
                     while (reader.Read())
                     {

@@ -5,7 +5,6 @@ using Xunit;
 
 namespace ECommerce.Tests
 {
-    // One class, so the tests run one at a time: dbConnection keeps one static connection.
     public class ApiTests : IClassFixture<WebApplicationFactory<Program>>
     {
         private readonly WebApplicationFactory<Program> factory;
@@ -111,13 +110,12 @@ namespace ECommerce.Tests
         }
 
         [Fact]
-        public void MoreRequestsInARowThanThePoolHoldsStillAnswer()
+        public void MoreRequestsAtOnceThanThePoolHoldsEachAnswer()
         {
-            Assert.True(Succeeds(SubCategory(81, "Fruit", "i")));
-            for (int i = 0; i < 120; i++)
-            {
-                Assert.Single(Records("/api/get-subcategory?id=81").EnumerateArray());
-            }
+            Assert.True(Succeeds(SubCategory(81, "Fruit", "i")) && Succeeds(Product(81, "Apple", "i")));
+            var client = factory.CreateClient();
+            var bodies = Task.WhenAll(Enumerable.Range(0, 120).Select(i => client.GetFromJsonAsync<JsonElement>(i % 2 == 0 ? "/api/get-subcategory?id=81" : "/api/get-product?uid=81"))).Result;
+            Assert.All(bodies, body => Assert.Single(body.GetProperty("records").EnumerateArray()));
         }
     }
 }
