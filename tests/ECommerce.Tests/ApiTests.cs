@@ -113,6 +113,8 @@ namespace ECommerce.Tests
         public void MoreRequestsAtOnceThanThePoolHoldsEachAnswer()
         {
             Assert.True(Succeeds(SubCategory(81, "Fruit", "i")) && Succeeds(Product(81, "Apple", "i")));
+            // Each request waits on the database in a thread of its own.
+            ThreadPool.SetMinThreads(150, 150);
             var client = factory.CreateClient();
             var bodies = Task.WhenAll(Enumerable.Range(0, 120).Select(i => client.GetFromJsonAsync<JsonElement>(i % 2 == 0 ? "/api/get-subcategory?id=81" : "/api/get-product?uid=81"))).Result;
             Assert.All(bodies, body => Assert.Single(body.GetProperty("records").EnumerateArray()));
