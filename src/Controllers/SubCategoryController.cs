@@ -22,7 +22,7 @@ namespace ECommerce.Controllers
         public SubCategoryController(Microsoft.Extensions.Configuration.IConfiguration iconfig, Microsoft.AspNetCore.Http.IHttpContextAccessor httpContext)
         {
             Global.connectionstring = iconfig.GetSection("MySettings").GetSection("connectionstring").Value;
-            bool res = dbConnection.Open_db_Connection();
+            dbConnection.Open_db_Connection();
             httpContext.HttpContext.Response.RegisterForDispose(dbConnection.Conn);
             Configuration = iconfig;
         }
